@@ -89,7 +89,7 @@ namespace Telerik.WinControls.UI
             this.Label = label;
             this.PropertyType = type;
             this.Attributes = attributes;
-            this.OriginalValue = this.Value;
+            try { this.OriginalValue = this.Value; } catch { }
         }
 
         public object Instance { get; private set; }
@@ -98,7 +98,7 @@ namespace Telerik.WinControls.UI
         public object OriginalValue { get; private set; }
         public PropertyDescriptor PropertyDescriptor { get { return this.descriptor; } }
         public bool ReadOnly { get { return this.descriptor != null && this.descriptor.IsReadOnly; } }
-        public bool IsModified { get { return !Equals(this.Value, this.OriginalValue); } }
+        public bool IsModified { get { try { return !Equals(this.Value, this.OriginalValue); } catch { return false; } } }
 
         public TypeConverter TypeConverter
         {
@@ -123,7 +123,8 @@ namespace Telerik.WinControls.UI
         {
             get
             {
-                object v = this.Value;
+                object v;
+                try { v = this.Value; } catch (Exception ex) { return ex.Message; }
                 if (v == null) return string.Empty;
                 try { return this.TypeConverter.ConvertToString(null, CultureInfo.CurrentCulture, v) ?? string.Empty; }
                 catch { return v.ToString(); }
