@@ -78,10 +78,15 @@ namespace Telerik.WinControls
     public partial class RadItem : RadElement
     {
         private Image image;
+        private string toolTipText;
 
         public event EventHandler Click;
 
-        public string ToolTipText { get; set; }
+        public string ToolTipText
+        {
+            get { return this.toolTipText; }
+            set { this.toolTipText = value; this.OnPropertyChanged("ToolTipText"); }
+        }
 
         public Image Image
         {
