@@ -230,9 +230,7 @@ namespace Telerik.WinControls.UI
             set
             {
                 this.imageScalingSize = value;
-                this.largeImages.Images.Clear();
-                this.smallImages.Images.Clear();
-                this.imageKeys.Clear();
+                this.ClearImages();
                 this.largeImages.ImageSize = new Size(Math.Min(256, Math.Max(1, value.Width)), Math.Min(256, Math.Max(1, value.Height)));
                 this.Rebuild();
             }
@@ -282,6 +280,7 @@ namespace Telerik.WinControls.UI
             this.list.Groups.Clear();
             this.list.Columns.Clear();
             this.shown.Clear();
+            if (this.Items.Count == 0) this.ClearImages();
 
             // The list type is a details view with one full-width column and no header.
             bool details = this.viewType == ListViewType.DetailsView;
@@ -361,6 +360,13 @@ namespace Telerik.WinControls.UI
         {
             if (this.shown.TryGetValue(item, out var row))
                 row.BackColor = item.BackColor.A == 0 ? this.list.BackColor : item.BackColor;
+        }
+
+        private void ClearImages()
+        {
+            this.largeImages.Images.Clear();
+            this.smallImages.Images.Clear();
+            this.imageKeys.Clear();
         }
 
         private string ImageKey(Image image)
