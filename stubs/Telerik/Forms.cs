@@ -18,12 +18,8 @@ namespace Telerik.WinControls
     public enum RadMessageIcon { None, Info, Question, Exclamation, Error }
 
     /// <summary>Shows a WinForms message box with the icon that matches the RadMessageIcon.</summary>
-    public class RadMessageBox
+    public static class RadMessageBox
     {
-        protected RadMessageBox()
-        {
-        }
-
         public static DialogResult Show(IWin32Window owner, string text, string caption)
         {
             return Show(owner, text, caption, MessageBoxButtons.OK, RadMessageIcon.None);
@@ -166,23 +162,4 @@ namespace Telerik.WinControls.UI.Docking
         public SplitPanelSizeMode SizeMode { get; set; }
         public Size SplitterCorrection { get; set; }
     }
-}
-
-// Managers/RadPropertyGridEventHandler.cs calls RadMessageBox and RadMessageIcon while importing only
-// Telerik.WinControls.Data and .UI; these global-namespace names let that file, and every file that
-// imports Telerik.WinControls, reach the same message box without an ambiguity.
-public sealed class RadMessageBox : Telerik.WinControls.RadMessageBox
-{
-    private RadMessageBox()
-    {
-    }
-}
-
-public static class RadMessageIcon
-{
-    public const Telerik.WinControls.RadMessageIcon None = Telerik.WinControls.RadMessageIcon.None;
-    public const Telerik.WinControls.RadMessageIcon Info = Telerik.WinControls.RadMessageIcon.Info;
-    public const Telerik.WinControls.RadMessageIcon Question = Telerik.WinControls.RadMessageIcon.Question;
-    public const Telerik.WinControls.RadMessageIcon Exclamation = Telerik.WinControls.RadMessageIcon.Exclamation;
-    public const Telerik.WinControls.RadMessageIcon Error = Telerik.WinControls.RadMessageIcon.Error;
 }
