@@ -280,6 +280,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 			this.btnListView.ToolTipText = "Liste Görünümü";
 			this.btnListView.Visibility = Telerik.WinControls.ElementVisibility.Visible;
 			this.btnListView.ToggleStateChanged += new Telerik.WinControls.UI.StateChangedEventHandler(this.ViewToggleButton_ToggleStateChanged);
+			this.btnListView.ToggleStateChanging += new Telerik.WinControls.UI.StateChangingEventHandler(this.ViewToggleButton_ToggleStateChanging);
 			// 
 			// btnIconView
 			// 
@@ -294,6 +295,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 			this.btnIconView.ToolTipText = "İkon Görünümü";
 			this.btnIconView.Visibility = Telerik.WinControls.ElementVisibility.Visible;
 			this.btnIconView.ToggleStateChanged += new Telerik.WinControls.UI.StateChangedEventHandler(this.ViewToggleButton_ToggleStateChanged);
+			this.btnIconView.ToggleStateChanging += new Telerik.WinControls.UI.StateChangingEventHandler(this.ViewToggleButton_ToggleStateChanging);
 			// 
 			// btnDetailView
 			// 
@@ -307,6 +309,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 			this.btnDetailView.ToolTipText = "Detaylı Görünüm";
 			this.btnDetailView.Visibility = Telerik.WinControls.ElementVisibility.Visible;
 			this.btnDetailView.ToggleStateChanged += new Telerik.WinControls.UI.StateChangedEventHandler(this.ViewToggleButton_ToggleStateChanged);
+			this.btnDetailView.ToggleStateChanging += new Telerik.WinControls.UI.StateChangingEventHandler(this.ViewToggleButton_ToggleStateChanging);
 			// 
 			// cbbDetailSearch
 			// 

@@ -222,7 +222,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         internal static string GetTempFolder()
         {
-            string tempFolder = String.Format("{0}{1}{2}{3}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "\\", "Temp", "\\");
+            string tempFolder = String.Format("{0}{1}{2}{3}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.DirectorySeparatorChar, "Temp", Path.DirectorySeparatorChar);
 
             if (!Directory.Exists(tempFolder))
             {
@@ -254,7 +254,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
         private static string GetDllPath(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto)
         {
             string folder = GetFolder(dto);
-            string retVal = String.Format(@"{0}{1}{2}{3}{4}{5}", folder, "\\", "ZENMETRA.Service.Settings.Customs", dto.Id.Assigned() ? dto.Id : string.Empty, ".", "dll");
+            string retVal = String.Format(@"{0}{1}{2}{3}{4}{5}", folder, Path.DirectorySeparatorChar, "ZENMETRA.Service.Settings.Customs", dto.Id.Assigned() ? dto.Id : string.Empty, ".", "dll");
 
             if (!Directory.Exists(folder))
             {
@@ -300,7 +300,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             {
                 try
                 {
-                    var fileName = Path.GetFullPath(path + "\\" + dllPackage.FileName);
+                    var fileName = Path.GetFullPath(path + Path.DirectorySeparatorChar + dllPackage.FileName);
                     if (!fileName.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
                     {
                         throw new IOException(string.Format("Library file name '{0}' is outside of folder '{1}'.", dllPackage.FileName, basePath));

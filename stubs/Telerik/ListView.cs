@@ -394,7 +394,8 @@ namespace Telerik.WinControls.UI
         private void OnListDoubleClick(object sender, MouseEventArgs e)
         {
             var row = this.list.HitTest(e.Location).Item ?? this.list.GetItemAt(e.X, e.Y);
-            if (row != null) this.ItemMouseDoubleClick?.Invoke(this, new ListViewItemEventArgs((ListViewDataItem)row.Tag));
+            // Raised after the list has released its pointer grab, so a window the handler opens gets the clicks.
+            if (row != null) this.BeginInvoke((Action)(() => this.ItemMouseDoubleClick?.Invoke(this, new ListViewItemEventArgs((ListViewDataItem)row.Tag))));
         }
 
         /// <summary>In details view a header click makes that column the one sort descriptor.</summary>
