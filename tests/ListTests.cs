@@ -34,7 +34,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
         [Fact]
         public void MainWindowListsTheVisibleEntriesOfTheService()
         {
-            using (var form = new MainForm())
+            using (var form = Program.CreateMainForm())
             {
                 var list = form.Controls.OfType<uscGroups>().Single();
                 Assert.Equal(DockStyle.Fill, list.Dock);
@@ -42,6 +42,50 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
                 Assert.Equal(4, rows.Count);
                 Assert.Contains("Billing Service|Finance|1.0", rows);
                 Assert.DoesNotContain(rows, r => r.StartsWith("Legacy"));
+            }
+        }
+
+        [Fact]
+        public void UnreachableServiceShowsTheErrorAndTheListKeepsItsEntries()
+        {
+            using (var list = new uscGroups())
+            {
+                var address = System.Environment.GetEnvironmentVariable("SETTINGS_SERVICE_ADDRESS");
+                System.Environment.SetEnvironmentVariable("SETTINGS_SERVICE_ADDRESS", "http://127.0.0.1:1/");
+                try
+                {
+                    using (var closer = new ModalCloser())
+                    {
+                        Call(list, "cbbRefresh_Click", null, System.EventArgs.Empty);
+                        Assert.Single(closer.Texts);
+                    }
+                    Assert.Equal(4, Rows(list).Count);
+                    using (var closer = new ModalCloser())
+                    using (var empty = new uscGroups())
+                    {
+                        Assert.NotEmpty(closer.Texts);
+                        Assert.Empty(Rows(empty));
+                    }
+                }
+                finally
+                {
+                    System.Environment.SetEnvironmentVariable("SETTINGS_SERVICE_ADDRESS", address);
+                }
+            }
+        }
+
+        [Fact]
+        public void DetailSearchAsksTheServiceAndRefreshShowsAllAgain()
+        {
+            using (var list = new uscGroups())
+            {
+                using (new ModalCloser(DialogResult.OK, f => f is Forms.DetailSearchForm, f => ((Forms.DetailSearchForm)f).txtName.Text = " report "))
+                {
+                    Call(list, "cbbDetailSearch_Click", null, System.EventArgs.Empty);
+                }
+                Assert.Equal(new[] { "Report Server|Operations|1.0" }, Rows(list));
+                Call(list, "cbbRefresh_Click", null, System.EventArgs.Empty);
+                Assert.Equal(4, Rows(list).Count);
             }
         }
 
