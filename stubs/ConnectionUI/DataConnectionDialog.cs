@@ -77,6 +77,13 @@ namespace Microsoft.Data.ConnectionUI
             base.OnLoad(e);
         }
 
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            // Under Mono the never-disposed message box's finalizer would lay out this (finalized) form.
+            foreach (var owned in OwnedForms) owned.Owner = null;
+        }
+
         void FillSources()
         {
             var selected = sourceBox.SelectedItem;

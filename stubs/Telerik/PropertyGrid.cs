@@ -189,10 +189,10 @@ namespace Telerik.WinControls.UI
     {
         private readonly RadPropertyGrid grid;
         private readonly VScrollBar bar = new VScrollBar { Dock = DockStyle.Right };
-        private readonly ToolTip tip = new ToolTip();
         private readonly Timer tipTimer = new Timer { Interval = 600 };
-        private readonly ContextMenuStrip menu = new ContextMenuStrip();
-        private readonly ToolStripMenuItem reset, edit, expand, collapse, showHelp, showToolbar, sort, noSort, alpha, cat, catAlpha;
+        private ToolTip tip;
+        private ContextMenuStrip menu;
+        private ToolStripMenuItem reset, edit, expand, collapse, showHelp, showToolbar, sort, noSort, alpha, cat, catAlpha;
         private PropertyGridItemBase tipRow;
         private Control editorControl;
 
@@ -209,7 +209,19 @@ namespace Telerik.WinControls.UI
             this.bar.ValueChanged += (s, e) => { this.PlaceEditor(); this.Invalidate(); };
             this.Table.EditorOpened += (s, e) => this.ShowEditor();
             this.Table.EditorClosed += (s, e) => this.HideEditor();
+        }
 
+        /// <summary>
+        /// The tooltip and the menus are top-level windows, made when created. Under Mono a window
+        /// answers only on the thread that made it, and the grid may be built on a worker thread
+        /// (AppSettingsForm), so they are made here, on the thread that shows the grid.
+        /// </summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (this.menu != null) return;
+            this.tip = new ToolTip();
+            this.menu = new ContextMenuStrip();
             this.reset = this.MenuItem(() => this.Table.ResetValue((PropertyGridItem)this.Table.SelectedGridItem));
             this.edit = this.MenuItem(() => this.Table.BeginEdit());
             this.expand = this.MenuItem(() => this.Table.SelectedGridItem.Expanded = true);
@@ -393,7 +405,7 @@ namespace Telerik.WinControls.UI
             var row = i < 0 ? null : this.Table.Rows[i];
             if (row == this.tipRow) return;
             this.tipRow = row;
-            this.tip.Hide(this);
+            this.tip?.Hide(this);
             this.tipTimer.Stop();
             if (row != null && !string.IsNullOrEmpty(row.ToolTipText)) this.tipTimer.Start();
         }
@@ -403,7 +415,7 @@ namespace Telerik.WinControls.UI
             base.OnMouseLeave(e);
             this.tipRow = null;
             this.tipTimer.Stop();
-            this.tip.Hide(this);
+            this.tip?.Hide(this);
         }
 
         private void ShowTip()
@@ -411,7 +423,7 @@ namespace Telerik.WinControls.UI
             this.tipTimer.Stop();
             var p = this.PointToClient(Control.MousePosition);
             int i = this.RowAt(p.Y);
-            if (i >= 0 && this.Table.Rows[i] == this.tipRow && !string.IsNullOrEmpty(this.tipRow.ToolTipText))
+            if (this.tip != null && i >= 0 && this.Table.Rows[i] == this.tipRow && !string.IsNullOrEmpty(this.tipRow.ToolTipText))
                 this.tip.Show(this.tipRow.ToolTipText, this, p.X, p.Y + 20, 5000);
         }
 
