@@ -24,7 +24,7 @@ namespace Microsoft.Data.ConnectionUI
         public DataConnectionDialog()
         {
             Text = "Connection Properties";
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen; // shown without an owner
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = ShowInTaskbar = false;
             ClientSize = new Size(460, 220);
