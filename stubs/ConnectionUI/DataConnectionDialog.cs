@@ -24,7 +24,7 @@ namespace Microsoft.Data.ConnectionUI
         public DataConnectionDialog()
         {
             Text = "Connection Properties";
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen; // shown without an owner
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = ShowInTaskbar = false;
             ClientSize = new Size(460, 220);
@@ -75,6 +75,13 @@ namespace Microsoft.Data.ConnectionUI
             FillSources();
             if (sourceBox.SelectedIndex < 0 && sourceBox.Items.Count > 0) sourceBox.SelectedIndex = 0;
             base.OnLoad(e);
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            // Under Mono the never-disposed message box's finalizer would lay out this (finalized) form.
+            foreach (var owned in OwnedForms) owned.Owner = null;
         }
 
         void FillSources()
