@@ -69,7 +69,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(900, 600);
+            this.ClientSize = new System.Drawing.Size(1000, 600);
             this.Controls.Add(this.uscGroups1);
             this.Name = "MainForm";
             this.RootElement.ApplyShapeToControl = true;
