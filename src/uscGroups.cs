@@ -462,6 +462,8 @@ namespace ZENMETRA.Services.Settings.ControlPanel
             btnServices.Text = Translator.Translate(ContentEnum.Services);
 			txtFilter.NullText = Translator.Translate(ContentEnum.Filter);
 		    cbbRefresh.Text = Translator.Translate(ContentEnum.Refresh);
+		    cbbRefresh.ToolTipText = Translator.Translate(ContentEnum.Refresh);
+		    btnServices.ToolTipText = Translator.Translate(ContentEnum.Services);
 
             btnDetailView.ToolTipText = Translator.Translate(ContentEnum.DetailView);
             btnIconView.ToolTipText = Translator.Translate(ContentEnum.IconView);

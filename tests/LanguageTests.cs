@@ -33,6 +33,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
                     ListTests.Field<RadMenuButtonItem>(list, "rmbEnglish").PerformClick();
                 }
                 Assert.Equal("Sort:", ListTests.Field<CommandBarLabel>(list, "lblSort").Text);
+                Assert.Equal("Refresh", ListTests.Field<CommandBarButton>(list, "cbbRefresh").ToolTipText);
                 Assert.Equal(LanguageTypeEnum.English, new ControlPanelSettingsProxy().Settings.CurrentLanguage);
             }
         }

@@ -196,15 +196,6 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Forms
             this.DialogResult = DialogResult.OK;
         }
 
-        protected override void OnFormClosed(FormClosedEventArgs e)
-        {
-            base.OnFormClosed(e);
-            // Under Mono a message box is never disposed, and its finalizer lays out its owner
-            // (this form), whose fonts may be finalized by then; so the link is cut while both live.
-            foreach (var owned in this.OwnedForms)
-                owned.Owner = null;
-        }
-
         #region Windows Form Designer generated code
 
         private void InitializeComponent()

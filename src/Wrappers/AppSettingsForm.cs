@@ -94,11 +94,6 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Wrappers
         {
             base.OnFormClosed(e);
 
-            // Message boxes and dialogs shown over this form are owned by it and never disposed;
-            // under Mono their finalizers lay out this form, whose fonts may be finalized by then.
-            foreach (var owned in this.OwnedForms)
-                owned.Owner = null;
-
             // Under Mono this AppDomain has its own X connection, which nothing reads once
             // ShowDialog returns, so the requests that take the window off the screen would stay
             // unsent. Hide it here and make a round trip (reading the cursor position) to send them.

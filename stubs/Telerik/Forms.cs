@@ -60,6 +60,15 @@ namespace Telerik.WinControls.UI
         public RootRadElement RootElement { get; } = new RootRadElement();
         public void BeginInit() { }
         public void EndInit() { }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            // Message boxes and dialogs shown over this form are owned by it and never disposed;
+            // under Mono their finalizers lay out this form, whose fonts may be finalized by then.
+            foreach (var owned in this.OwnedForms)
+                owned.Owner = null;
+        }
     }
 
     public class RadButton : Button, ISupportInitialize
@@ -72,6 +81,14 @@ namespace Telerik.WinControls.UI
     {
         public void BeginInit() { }
         public void EndInit() { }
+
+        /// <summary>Return in a multi-line box that does not accept it is left to the form's own handlers.</summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Return && this.Multiline && !this.AcceptsReturn)
+                e.SuppressKeyPress = true;
+        }
     }
 
     public class RadLabel : Label, ISupportInitialize
