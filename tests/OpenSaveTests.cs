@@ -58,5 +58,16 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
             Assert.False(changed);
             Assert.Contains("\"RetryCount\":7", Stored().AppSettings);
         }
+
+        [Fact]
+        public void EntryTheServiceCannotGiveShowsTheErrorAndGoesOn()
+        {
+            using (var control = new Control())
+            using (var closer = new ModalCloser())
+            {
+                control.OpenSelectedSetting(new SettingsDTO { AppId = 99, Id = "Gone", Version = "1.0" });
+                Assert.Contains(closer.Texts, t => t.StartsWith("Hata") && t.Contains("99"));
+            }
+        }
     }
 }
