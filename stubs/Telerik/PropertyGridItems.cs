@@ -204,8 +204,6 @@ namespace Telerik.WinControls.UI
 
         public event EventHandler ScrollerUpdated;
 
-        public int ScrollValue { get { return this.Bar == null ? 0 : this.Bar.Value; } }
-
         public void UpdateScrollRange()
         {
             if (this.Bar == null) return;
