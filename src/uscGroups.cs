@@ -435,7 +435,10 @@ namespace ZENMETRA.Services.Settings.ControlPanel
         {
             var frm = new DetailSearchForm();
 			if (frm.ShowDialog() != DialogResult.OK)
+            {
+                frm.Dispose();
                 return;
+            }
             
             // Blank fields are sent as empty strings, not as null as after refresh.
             this.request.DisplayNameSubstring = frm.txtName.Text.Trim();
@@ -507,10 +510,10 @@ namespace ZENMETRA.Services.Settings.ControlPanel
                 this.AddGroupsToMenu();
                 this.AddItemsToMenu();
 
-                // Replays the toggle with the icon button as sender. The other two buttons are
-                // switched off, and if the icon button is on, its layout is reapplied to the items
-                // just added.
-                this.ViewToggleButton_ToggleStateChanged(this.btnIconView, new StateChangedEventArgs(Telerik.WinControls.Enumerations.ToggleState.On));
+                // Replays the toggle with the active view button as sender, so it stays on and its
+                // layout is applied to the items just added.
+                var activeViewButton = this.btnListView.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On ? this.btnListView : this.btnDetailView.ToggleState == Telerik.WinControls.Enumerations.ToggleState.On ? this.btnDetailView : this.btnIconView;
+                this.ViewToggleButton_ToggleStateChanged(activeViewButton, new StateChangedEventArgs(Telerik.WinControls.Enumerations.ToggleState.On));
             }
             catch (Exception ex)
             {

@@ -21,6 +21,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
         [DynamicValidation("if (TimeoutSeconds % 5 != 0) throw new Exception(\"Timeout must be a multiple of 5\");")]
         public int TimeoutSeconds { get; set; } = 30;
 
+        [MinValue(1), MaxValue(50)]
+        public int? PoolSize { get; set; } = 5;
+
         [UniqueCollectionValute("")]
         public string[] AllowedHosts { get; set; } = { "a", "b" };
     }
@@ -52,6 +55,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
             Assert.Equal(0, this.settings.RetryCount);
             Assert.Equal("Retry count", this.grid.Items["RetryCount"].Label);
             Assert.Equal("How often a failed call is retried (0 to 10).", this.grid.Items["RetryCount"].Description);
+
+            this.Table.CommitValue(this.grid.Items["PoolSize"], null); // a cleared nullable number has no limit to break
+            Assert.Null(this.settings.PoolSize);
         }
 
         [Fact]
@@ -83,6 +89,16 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
             }
             this.settings.TimeoutSeconds = 10;
             Assert.True(this.grid.CheckAllProp());
+        }
+
+        [Fact]
+        public void GridWithNoObjectTakesANewOneWithItsOwnChecks()
+        {
+            this.grid.SelectedObject = null;
+            var other = new RuleSettings();
+            this.grid.SelectedObject = other;
+            this.Table.CommitValue(this.grid.Items["TimeoutSeconds"], 40);
+            Assert.Equal(40, other.TimeoutSeconds);
         }
 
         [Fact]

@@ -156,6 +156,11 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
                 icons.PerformClick();
                 Assert.Equal(ListViewType.IconsView, listView.ViewType);
                 Assert.Equal(ToggleState.Off, details.ToggleState);
+
+                details.PerformClick();
+                Call(list, "cbbRefresh_Click", null, System.EventArgs.Empty); // a reload keeps the chosen view
+                Assert.Equal(ToggleState.On, details.ToggleState);
+                Assert.All(listView.Items, i => Assert.Equal(System.Windows.Forms.TextImageRelation.ImageBeforeText, i.TextImageRelation));
             }
         }
     }

@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using ZENMETRA.Services.Settings.ControlPanel.Managers;
@@ -57,6 +61,36 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
             Show(dto, DialogResult.Cancel, out changed);
             Assert.False(changed);
             Assert.Contains("\"RetryCount\":7", Stored().AppSettings);
+        }
+
+        [Fact]
+        public void EachCallerGetsTheIdOfItsOwnAppDomain()
+        {
+            var manager = SettingsAppDomainManager.Instance();
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var domains = (ConcurrentDictionary<Guid, SettingsAppDomain>)typeof(SettingsAppDomainManager).GetField("appDomains", flags).GetValue(manager);
+            Guid id, otherId = Guid.Empty;
+            SettingsClassProxy proxy, other = null;
+            var caller = new Thread(() => other = manager.GetSettingsClassProxyFromNewAppDomain(out otherId));
+            lock (typeof(SettingsAppDomainManager).GetField("_lock", flags).GetValue(manager))
+            {
+                caller.Start();
+                while (caller.ThreadState != ThreadState.WaitSleepJoin) Thread.Sleep(10);
+                // While the other caller waits, this one takes the spare domain and the next spare is made.
+                proxy = manager.GetSettingsClassProxyFromNewAppDomain(out id);
+                typeof(SettingsAppDomainManager).GetMethod("CreateNewAppDomain", flags).Invoke(manager, null);
+            }
+            caller.Join();
+            try
+            {
+                Assert.Same(proxy, domains[id].proxy);
+                Assert.Same(other, domains[otherId].proxy);
+            }
+            finally
+            {
+                manager.ReleaseAppDomain(id);
+                manager.ReleaseAppDomain(otherId);
+            }
         }
 
         [Fact]

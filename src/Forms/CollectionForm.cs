@@ -124,7 +124,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Forms
                 this.lstItems.Items.Add(string.Format("{0}: {1}", i, this.TextOf(this.editItems[i])));
             this.lstItems.EndUpdate();
             this.lstItems.SelectedIndex = Math.Min(selectedIndex, this.editItems.Count - 1);
-            // The grid's handlers do not take a null object, so an empty list hides the grid instead.
+            // An empty list has no item to edit, so the grid is hidden.
             this.radPropertyGrid1.Visible = this.editItems.Count > 0;
         }
 

@@ -61,13 +61,13 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Forms
 
         private void radTextBox1_KeyDown(object sender, KeyEventArgs e)
         {
-            // Return always appends the line break at the end of the text, not at the caret. The
-            // caret then moves to the end.
+            // Return puts the line break at the caret, and the caret follows it.
             if (e.KeyCode != Keys.Return)
                 return;
 
-            this.radTextBox1.Text += Environment.NewLine;
-            this.radTextBox1.Select(this.radTextBox1.Text.Length, 1);
+            var caret = this.radTextBox1.SelectionStart;
+            this.radTextBox1.Text = this.radTextBox1.Text.Insert(caret, Environment.NewLine);
+            this.radTextBox1.Select(caret + Environment.NewLine.Length, 0);
             this.radTextBox1.ScrollToCaret();
         }
 

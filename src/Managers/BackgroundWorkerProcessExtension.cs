@@ -51,6 +51,8 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             // the DialogResult.
             bw.RunWorkerAsync();
             dialog.ShowDialog(callerForm);
+            dialog.Dispose();
+            bw.Dispose();
         }
 
         private static void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

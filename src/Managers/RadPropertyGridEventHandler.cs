@@ -141,6 +141,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
         private static void radPropertyGrid1_SelectedObjectChanged(object sender, PropertyGridSelectedObjectChangedEventArgs e)
         {
             var radPropertyGrid1 = (PropertyGridTableElement)sender;
+            if (e.SelectedObject.NotAssigned()) return;
             // Each new selected object gets its own script engine and session, with the object's
             // assembly referenced, so validation scripts can read that object's members directly.
             var engine = new ScriptEngine(new string[] { e.SelectedObject.GetType().Assembly.Location }, null);
@@ -154,6 +155,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             var tagData = (PropertyGridTag)radPropertyGrid1.Tag;
             tagData.SessionInstance = session;
             tagData.ScriptEngineInstance = engine;
+            tagData.ValidationItems.Clear();
 
         }
 
@@ -383,6 +385,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             SetMaxAndMinValues(currentValue, out minValue, out maxValue);
 
             object exceededValue = null;
+            if (currentValue.Value.NotAssigned()) return;
 
             // If the value falls outside a limit it is set to that limit. When both checks fire,
             // the maximum wins because it is checked last.

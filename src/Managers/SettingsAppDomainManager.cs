@@ -30,8 +30,6 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         public SettingsClassProxy GetSettingsClassProxyFromNewAppDomain(out Guid id)
         {
-            id = this.unusedAppDomainId;
-
             SettingsClassProxy settingsProxy = null;
 
             lock (_lock)
@@ -42,6 +40,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                     id = this.unusedAppDomainId;
                 }
 
+                id = this.unusedAppDomainId;
                 settingsProxy = this.appDomains[unusedAppDomainId].proxy;
                 this.unusedAppDomainId = Guid.Empty;
             }

@@ -84,6 +84,10 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
         {
             var errorMessage = default(String);
             var settingsObject = this.InstantiateObject(dto, out errorMessage);
+            if (errorMessage.Assigned())
+            {
+                throw new Exception(errorMessage);
+            }
             var retVal = this.GetServiceAddressFromSettingsObject(settingsObject);
             return retVal;
         }

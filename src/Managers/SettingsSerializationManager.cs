@@ -30,14 +30,19 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             Guid contextId;
 
             SettingsClassProxy proxy = SettingsAppDomainManager.Instance().GetSettingsClassProxyFromNewAppDomain(out contextId);
-            dto = proxy.InstantiateAndShowObject(dto, out settingsChanged);
-
-            if (settingsChanged)
+            try
             {
-                proxy.SaveSetting(dto);
-            }
+                dto = proxy.InstantiateAndShowObject(dto, out settingsChanged);
 
-            SettingsAppDomainManager.Instance().ReleaseUnusedAppDomains();
+                if (settingsChanged)
+                {
+                    proxy.SaveSetting(dto);
+                }
+            }
+            finally
+            {
+                SettingsAppDomainManager.Instance().ReleaseUnusedAppDomains();
+            }
         }
 
         public static List<ServiceInfoDTOBase> GetServiceAddress(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto)
@@ -46,8 +51,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             {
                 return Internal_GetServiceAddress(dto);
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                NTrace.Instance().Error(exc);
                 return new List<ServiceInfoDTOBase>();
             }
         }
@@ -57,9 +63,15 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             SettingsClassProxy.RefreshDTO(dto);
             Guid contextId;
             SettingsClassProxy proxy = SettingsAppDomainManager.Instance().GetSettingsClassProxyFromNewAppDomain(out contextId);
-            var retVal = proxy.GetServiceAddress(dto);
-
-            SettingsAppDomainManager.Instance().ReleaseAppDomain(contextId);
+            var retVal = default(List<ServiceInfoDTOBase>);
+            try
+            {
+                retVal = proxy.GetServiceAddress(dto);
+            }
+            finally
+            {
+                SettingsAppDomainManager.Instance().ReleaseAppDomain(contextId);
+            }
 
             return retVal;
         }

@@ -358,7 +358,7 @@ namespace Telerik.WinControls.UI
                     }
                 }
                 this.Rebuild();
-                if (value != null) this.SelectedObjectChanged?.Invoke(this, new PropertyGridSelectedObjectChangedEventArgs(value));
+                this.SelectedObjectChanged?.Invoke(this, new PropertyGridSelectedObjectChangedEventArgs(value));
             }
         }
 

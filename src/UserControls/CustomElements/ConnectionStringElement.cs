@@ -79,6 +79,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.UserControls.CustomElements
             {
                 ConnectionString = ReplaceUnicode(dialog.ConnectionString);
             }
+            dialog.Dispose();
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.UserControls.CustomElements
                 Items = frm.Instance;
                 Value = frm.Instance.ToString();
             }
+            frm.Dispose();
         }
     }
 }

@@ -34,6 +34,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.UserControls.CustomElements
                 this.Settings = frm.GetSettings();
                 Value = Settings.ToString();
             }
+            frm.Dispose();
         }
 
         /// <summary>
