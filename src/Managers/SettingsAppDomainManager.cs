@@ -37,7 +37,6 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                 if (this.unusedAppDomainId == Guid.Empty)
                 {
                     this.CreateNewAppDomain();
-                    id = this.unusedAppDomainId;
                 }
 
                 id = this.unusedAppDomainId;

@@ -63,17 +63,14 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             SettingsClassProxy.RefreshDTO(dto);
             Guid contextId;
             SettingsClassProxy proxy = SettingsAppDomainManager.Instance().GetSettingsClassProxyFromNewAppDomain(out contextId);
-            var retVal = default(List<ServiceInfoDTOBase>);
             try
             {
-                retVal = proxy.GetServiceAddress(dto);
+                return proxy.GetServiceAddress(dto);
             }
             finally
             {
                 SettingsAppDomainManager.Instance().ReleaseAppDomain(contextId);
             }
-
-            return retVal;
         }
     }
 }
