@@ -7,7 +7,7 @@ using ZENMETRA.Services.Settings.ControlPanel.Forms;
 
 namespace ZENMETRA.Services.Settings.ControlPanel.Tests
 {
-    /// <summary>The services dashboard: addresses found in the settings, each checked (job 11).</summary>
+    /// <summary>The services dashboard: addresses found in the settings, each checked.</summary>
     [Collection("service")]
     public class DashboardTests
     {

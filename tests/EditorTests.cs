@@ -17,7 +17,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
         public string Role { get; set; }
     }
 
-    /// <summary>The custom editors and their dialogs (job 10).</summary>
+    /// <summary>The custom editors and their dialogs.</summary>
     public class EditorTests
     {
         private static void Browse(object element)

@@ -28,7 +28,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Tests
         public string[] AllowedHosts { get; set; } = { "a", "b" };
     }
 
-    /// <summary>The grid rules of job 9, through RadPropertyGridEventManager's handlers.</summary>
+    /// <summary>The grid rules, through RadPropertyGridEventManager's handlers.</summary>
     [Collection("service")]
     public class GridRuleTests
     {

@@ -7,7 +7,7 @@ using ZENMETRA.Services.Settings.ControlPanel.Settings;
 
 namespace ZENMETRA.Services.Settings.ControlPanel.Tests
 {
-    /// <summary>Changing the language: texts, window title, and the saved choice (job 7).</summary>
+    /// <summary>Changing the language: texts, window title, and the saved choice.</summary>
     [Collection("service")]
     public class LanguageTests
     {

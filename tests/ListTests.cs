@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ZENMETRA.Services.Settings.ControlPanel.Tests
 {
-    /// <summary>The entry list of uscGroups: start, sort, group, filter and view switch (jobs 1-5).</summary>
+    /// <summary>The entry list of uscGroups: start, sort, group, filter and view switch.</summary>
     [Collection("service")]
     public class ListTests
     {

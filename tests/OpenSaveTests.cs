@@ -13,7 +13,7 @@ using ZENMETRA.Services.Settings.Contracts.ServiceHost;
 
 namespace ZENMETRA.Services.Settings.ControlPanel.Tests
 {
-    /// <summary>Opening an entry: library download, the settings form, OK saves and Cancel does not (job 8).</summary>
+    /// <summary>Opening an entry: library download, the settings form, OK saves and Cancel does not.</summary>
     [Collection("service")]
     public class OpenSaveTests
     {
