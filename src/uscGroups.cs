@@ -9,6 +9,7 @@ using ZENMETRA.Common.Localization;
 using ZENMETRA.Common.Localization.Extensions;
 using ZENMETRA.Common.Types.Patterns;
 using ZENMETRA.Common.Utils.Extensions;
+using ZENMETRA.Services.Settings.ControlPanel.Constants;
 using ZENMETRA.Services.Settings.ControlPanel.Forms;
 using ZENMETRA.Services.Settings.ControlPanel.Managers;
 using ZENMETRA.Services.Settings.ControlPanel.Properties;
@@ -186,7 +187,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 
 		private void TextBoxItem_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == "Bounds")
+			if (e.PropertyName == StringConstants.Bounds)
 			{
 				// Caps the inner text box at the filter width less 28 pixels so text does not run
 				// under the search image added in the constructor. For example, a width of 230
@@ -297,17 +298,17 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 			switch ((SortAndGroupType)this.commandBarDropDownSort.SelectedValue)
 			{
 				case SortAndGroupType.Name:
-					this.lwSettingsMenu.SortDescriptors.Add(new SortDescriptor("Name", ListSortDirection.Ascending));
+					this.lwSettingsMenu.SortDescriptors.Add(new SortDescriptor(StringConstants.Name, ListSortDirection.Ascending));
 					this.lwSettingsMenu.EnableSorting = true;
 					break;
 
 				case SortAndGroupType.Category:
-					this.lwSettingsMenu.SortDescriptors.Add(new SortDescriptor("Group", ListSortDirection.Ascending));
+					this.lwSettingsMenu.SortDescriptors.Add(new SortDescriptor(StringConstants.Group, ListSortDirection.Ascending));
 					this.lwSettingsMenu.EnableSorting = true;
 					break;
 
 				case SortAndGroupType.Version:
-					this.lwSettingsMenu.SortDescriptors.Add(new SortDescriptor("Version", ListSortDirection.Ascending));
+					this.lwSettingsMenu.SortDescriptors.Add(new SortDescriptor(StringConstants.Version, ListSortDirection.Ascending));
 					this.lwSettingsMenu.EnableSorting = true;
 					break;
 			}
@@ -356,13 +357,13 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 				case SortAndGroupType.Category:
 					// Groups by the displayed category name, so entries without a group share one
 					// group with an empty header.
-					this.lwSettingsMenu.GroupDescriptors.Add(new GroupDescriptor(new SortDescriptor("Group", ListSortDirection.Ascending)));
+					this.lwSettingsMenu.GroupDescriptors.Add(new GroupDescriptor(new SortDescriptor(StringConstants.Group, ListSortDirection.Ascending)));
 					this.lwSettingsMenu.EnableGrouping = true;
 					this.lwSettingsMenu.ShowGroups = true;
 					break;
 
 				case SortAndGroupType.Version:
-					this.lwSettingsMenu.GroupDescriptors.Add(new GroupDescriptor(new SortDescriptor("Version", ListSortDirection.Ascending)));
+					this.lwSettingsMenu.GroupDescriptors.Add(new GroupDescriptor(new SortDescriptor(StringConstants.Version, ListSortDirection.Ascending)));
 					this.lwSettingsMenu.EnableGrouping = true;
 					this.lwSettingsMenu.ShowGroups = true;
 					break;
@@ -382,9 +383,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 			// Or means an entry is shown when the text occurs in its name, version or category. An
 			// empty box turns filtering off.
 			this.lwSettingsMenu.FilterDescriptors.LogicalOperator = FilterLogicalOperator.Or;
-			this.lwSettingsMenu.FilterDescriptors.Add("Name", Telerik.WinControls.Data.FilterOperator.Contains, this.txtFilter.Text);
-			this.lwSettingsMenu.FilterDescriptors.Add("Version", Telerik.WinControls.Data.FilterOperator.Contains, this.txtFilter.Text);
-			this.lwSettingsMenu.FilterDescriptors.Add("Group", Telerik.WinControls.Data.FilterOperator.Contains, this.txtFilter.Text);
+			this.lwSettingsMenu.FilterDescriptors.Add(StringConstants.Name, Telerik.WinControls.Data.FilterOperator.Contains, this.txtFilter.Text);
+			this.lwSettingsMenu.FilterDescriptors.Add(StringConstants.Version, Telerik.WinControls.Data.FilterOperator.Contains, this.txtFilter.Text);
+			this.lwSettingsMenu.FilterDescriptors.Add(StringConstants.Group, Telerik.WinControls.Data.FilterOperator.Contains, this.txtFilter.Text);
 			this.lwSettingsMenu.EnableFiltering = true;
 		}
 
@@ -477,11 +478,11 @@ namespace ZENMETRA.Services.Settings.ControlPanel
 
 			// Column names must match the property names used by the sort, group and filter
 			// descriptors; only the header text is translated.
-			this.lwSettingsMenu.Columns.Add("Name", Translator.Translate(ContentEnum.Name));
+			this.lwSettingsMenu.Columns.Add(StringConstants.Name, Translator.Translate(ContentEnum.Name));
 			this.lwSettingsMenu.Columns[0].Width = 400;
 
-			this.lwSettingsMenu.Columns.Add("Group", Translator.Translate(ContentEnum.Category));
-			this.lwSettingsMenu.Columns.Add("Version", Translator.Translate(ContentEnum.Version));
+			this.lwSettingsMenu.Columns.Add(StringConstants.Group, Translator.Translate(ContentEnum.Category));
+			this.lwSettingsMenu.Columns.Add(StringConstants.Version, Translator.Translate(ContentEnum.Version));
 
 			this.commandBarDropDownSort.Items.Clear();
 			this.commandBarDropDownSort.Items.Add(new RadListDataItem(Translator.Translate(ContentEnum.None), SortAndGroupType.None));

@@ -27,10 +27,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Constants
         public const string ZeroOneTwoThree = "{0}{1}{2}{3}";
         public const string ZeroOneTwoThreeFourFive = "{0}{1}{2}{3}{4}{5}";
         public const string Dot = ".";
-        /// <summary>
-        /// Despite its name, this holds a single backslash; the doubled form is the C# escape.
-        /// </summary>
-        public const string Slash = "\\";
+        public const string Backslash = "\\";
         public const string dll = "dll";
         public const string GetSettingsClassName = "GetSettingsClassName";
         public const string Null = "Null";

@@ -46,7 +46,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         internal static string GetDtoSpecificString(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto)
         {
-            return string.Format(@"AppId_{0}_Version_{1}", dto.AppId.Value.ToString(), dto.Version.Trim());
+            return string.Format(Constants.StringConstants.SettingFolderTemplate, dto.AppId.Value.ToString(), dto.Version.Trim());
         }
 
         private ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO Internal_InstantiateAndShowObject(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto, out bool settingsChanged)
@@ -186,9 +186,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                 }
 
                 // Our Assembly is *.Customs
-                Type t = mainDLL.GetType(string.Format(@"{0}.{1}", "ZENMETRA.Service.Settings.Customs", "SettingHelper"));
+                Type t = mainDLL.GetType(string.Format(Constants.StringConstants.ZeroDotOne, Constants.StringConstants.SettingsLibraryAssemblyName, Constants.StringConstants.SettingHelper));
 
-                string methodName = t.InvokeMember("GetSettingsClassName", BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, null, t, null).ToString();
+                string methodName = t.InvokeMember(Constants.StringConstants.GetSettingsClassName, BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, null, t, null).ToString();
 
                 retVal = ZENMETRA.Services.Settings.Contracts.Proxies.SettingsProxyHelper.DeserializeSettings(dto.Setting, mainDLL.GetType(methodName), StringConstants.PublicKey);
             }
@@ -226,7 +226,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         internal static string GetTempFolder()
         {
-            string tempFolder = String.Format("{0}{1}{2}{3}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.DirectorySeparatorChar, "Temp", Path.DirectorySeparatorChar);
+            string tempFolder = String.Format(Constants.StringConstants.ZeroOneTwoThree, Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), Path.DirectorySeparatorChar, Constants.StringConstants.Temp, Path.DirectorySeparatorChar);
 
             if (!Directory.Exists(tempFolder))
             {
@@ -258,7 +258,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
         private static string GetDllPath(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto)
         {
             string folder = GetFolder(dto);
-            string retVal = String.Format(@"{0}{1}{2}{3}{4}{5}", folder, Path.DirectorySeparatorChar, "ZENMETRA.Service.Settings.Customs", dto.Id.Assigned() ? dto.Id : string.Empty, ".", "dll");
+            string retVal = String.Format(Constants.StringConstants.ZeroOneTwoThreeFourFive, folder, Path.DirectorySeparatorChar, Constants.StringConstants.SettingsLibraryAssemblyName, dto.Id.Assigned() ? dto.Id : string.Empty, Constants.StringConstants.Dot, Constants.StringConstants.dll);
 
             if (!Directory.Exists(folder))
             {
@@ -270,7 +270,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         private static string GetFolder(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto)
         {
-            return String.Format(@"{0}{1}", GetTempFolder(), GetDtoSpecificString(dto));
+            return String.Format(Constants.StringConstants.ZeroOne, GetTempFolder(), GetDtoSpecificString(dto));
         }
 
         private static void UpdateDll(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto)

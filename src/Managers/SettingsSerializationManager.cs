@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ZENMETRA.Common.Types.Patterns;
 using ZENMETRA.Common.Utils.Diagnostics.Tracing;
+using ZENMETRA.Services.Settings.ControlPanel.Constants;
 using ZENMETRA.Services.Settings.ControlPanel.DTOs;
 using ZENMETRA.Services.Settings.Contracts.ServiceHost;
 
@@ -19,7 +20,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             catch (Exception exc)
             {
                 NTrace.Instance().Error(exc);
-                Telerik.WinControls.RadMessageBox.Show(control, exc.Message, "Hata"); 
+                Telerik.WinControls.RadMessageBox.Show(control, exc.Message, StringConstants.Hata); 
             }
         }
 
