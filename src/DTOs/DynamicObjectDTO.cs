@@ -28,17 +28,15 @@ namespace ZENMETRA.Services.Settings.ControlPanel.DTOs
 
         public override bool TryGetMember(GetMemberBinder binder, out object result)
         {
-            string name = binder.Name;
             // An unknown key returns false, so reading a missing member through dynamic throws at
             // run time.
-            return this.dynamicProperties.TryGetValue(name, out result);
+            return this.dynamicProperties.TryGetValue(binder.Name, out result);
         }
 
         public override bool TrySetMember(SetMemberBinder binder, object value)
         {
-            string name = binder.Name;
             // Always adds or overwrites and never fails.
-            this.dynamicProperties[name] = value;
+            this.dynamicProperties[binder.Name] = value;
 
             return true;
         }

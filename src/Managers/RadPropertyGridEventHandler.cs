@@ -200,14 +200,13 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             }
 
 
-            var radPropertyGrid1 = (PropertyGridTableElement)sender;
             var elm = e.Item as PropertyGridItem;
             if (elm == null) return;
             SetConnectionStringWithoutPassword(elm, e);
             decimal? minValue; decimal? maxValue;
             // Limits are read before the re-entry check, so the shown value still has its password
             // masked even on nested calls.
-            SetMaxAndMinValues(e.Item as PropertyGridItem, out minValue, out maxValue);
+            SetMaxAndMinValues(elm, out minValue, out maxValue);
 
             if (formatting) return;
 
@@ -300,9 +299,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                 {
                     if (a as UniqueCollectionValuteAttribute == null) continue;
                     var list = ((Array)pi.Instance).ToList<object>();
-                    var distinctList = list.Distinct();
-                    var distinctCount = distinctList.Count();
-                    if (distinctCount < list.Count)
+                    if (list.Distinct().Count() < list.Count)
                     {
                         pi.Value = pi.OriginalValue;
                         break;
@@ -338,9 +335,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                     tag.ValidationItems.ContainsKey(key) ||
                     !((PropertyGridItem)e.Item).Attributes.OfType<DynamicValidationAttribute>().FirstOrDefault().Assigned()) return;
 
-            var pi = (PropertyGridItem)e.Item;
-
-            tag.ValidationItems.Add(key, pi);
+            tag.ValidationItems.Add(key, (PropertyGridItem)e.Item);
 
         }
 

@@ -136,8 +136,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             proxy = (SettingsClassProxy)newAppDomain.CreateInstanceAndUnwrap(Assembly.GetExecutingAssembly().FullName, typeof(SettingsClassProxy).FullName);
 
             sponsor = new SettingsSponsor();
-            object lifetimeService = RemotingServices.GetLifetimeService(proxy);
-            lease = (System.Runtime.Remoting.Lifetime.ILease)lifetimeService;
+            lease = (System.Runtime.Remoting.Lifetime.ILease)RemotingServices.GetLifetimeService(proxy);
             lease.Register(sponsor);
         }
 

@@ -52,7 +52,6 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
         private ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO Internal_InstantiateAndShowObject(ZENMETRA.Services.Settings.Contracts.ServiceHost.SettingsDTO dto, out bool settingsChanged)
         {
             settingsChanged = false;
-            var wasChanged = false;
             var errorMessage = default(String);
 
             frm.Text = dto.DisplayName;
@@ -60,8 +59,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
             frm.CreateBackgroundWorker<Boolean>(() =>
             {
-                var val = this.InstantiateObject(dto, out errorMessage);
-                frm.PropertyGridObject = val;
+                frm.PropertyGridObject = this.InstantiateObject(dto, out errorMessage);
                 return true;
             }, (response) => { }, Translator.Translate(ContentEnum.InProgress));
             
@@ -73,10 +71,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             if (frm.ShowDialog() == DialogResult.OK)
             {
                 dto.Setting = SettingsProxyHelper.SerializeSettings(frm.PropertyGridObject, StringConstants.PublicKey);
-                wasChanged = true;
+                settingsChanged = true;
             }
 
-            settingsChanged = wasChanged;
             return dto;
         }
 
@@ -88,8 +85,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             {
                 throw new Exception(errorMessage);
             }
-            var retVal = this.GetServiceAddressFromSettingsObject(settingsObject);
-            return retVal;
+            return this.GetServiceAddressFromSettingsObject(settingsObject);
         }
 
         private List<ServiceInfoDTOBase> GetServiceAddressFromSettingsObject(object settingsObject)
@@ -137,10 +133,10 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                         continue;
                     }
 
-                    result = netTcpBindingServiceAddress.NotAssigned() ? (ServiceInfoDTOBase)new RestServiceInfoDTO() : (ServiceInfoDTOBase)new NetTcpServiceInfoDTO();
+                    result = netTcpBindingServiceAddress.NotAssigned() ? (ServiceInfoDTOBase)new RestServiceInfoDTO() : new NetTcpServiceInfoDTO();
 
                     result.Name = itmPropInfo.Name;
-                    result.ServiceAddress = itmPropInfo.GetValue(settingsObject).ToString().Replace("restservice.svc", "api");
+                    result.ServiceAddress = itmValue.ToString().Replace("restservice.svc", "api");
 
                     displayNameAttr = itmPropInfo.GetCustomAttribute<DisplayNameAttribute>();
                     if (displayNameAttr.Assigned())

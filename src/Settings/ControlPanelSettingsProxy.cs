@@ -19,10 +19,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Settings
         public ControlPanelSettingsProxy()
         {
             // The path is relative, so the file is resolved against the current working directory.
-            string filePath = fileName;
-            if (File.Exists(filePath))
+            if (File.Exists(fileName))
             {
-                Settings = NSerializer.JSONLight.Deserialize<ControlPanelSettings>(File.ReadAllText(filePath));
+                Settings = NSerializer.JSONLight.Deserialize<ControlPanelSettings>(File.ReadAllText(fileName));
             }
             else
             {

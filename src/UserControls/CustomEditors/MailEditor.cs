@@ -23,8 +23,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.UserControls.CustomEditors
                 var serializedValue = NSerializer.JSONSimple.Serialize<MailSettings>(((MailElement)EditorElement).Settings);
                 // Converts back through JSON into the type remembered by the setter, so the grid
                 // receives its original type again.
-                var settingsVal = JsonConvert.DeserializeObject(serializedValue, tp);
-                return settingsVal;
+                return JsonConvert.DeserializeObject(serializedValue, tp);
             }
             set 
             { 

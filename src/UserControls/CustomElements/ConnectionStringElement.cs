@@ -110,8 +110,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.UserControls.CustomElements
         /// </summary>
         private string ReplaceUnicode(String ConnectionInfo)
         {
-            string tmpStr = ConnectionInfo.Replace("Unicode=True", "").Replace("Unicode=False", "");
-            return tmpStr;
+            return ConnectionInfo.Replace("Unicode=True", "").Replace("Unicode=False", "");
         }
 
         /// <summary>
