@@ -51,7 +51,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.DTOs
         {
             Attribute[] empty = new Attribute[0];
 
-            List<DynamicPropertyDescriptor> propertyDescriptorCollections = new List<DynamicPropertyDescriptor>();
+            List<DynamicPropertyDescriptor> propertyDescriptors = new List<DynamicPropertyDescriptor>();
             foreach (var entry in dynamicProperties)
             {
                 var key = entry.Key;
@@ -59,15 +59,15 @@ namespace ZENMETRA.Services.Settings.ControlPanel.DTOs
                 // The property type comes from the value held when this call runs. A null value is
                 // typed as string. Setting a value of another type later does not change the type
                 // until GetProperties is called again.
-                var propertyDescriptorCollection = new DynamicPropertyDescriptor(this, key, entry.Value != null ? entry.Value.GetType() : typeof(string),
+                var propertyDescriptor = new DynamicPropertyDescriptor(this, key, entry.Value != null ? entry.Value.GetType() : typeof(string),
                     this.dynamicAttributes.ContainsKey(key) ? this.dynamicAttributes[key] : empty);
 
-                propertyDescriptorCollections.Add(propertyDescriptorCollection);
+                propertyDescriptors.Add(propertyDescriptor);
             }
 
             // Properties are ordered by display name, which is the key unless a
             // DisplayNameAttribute in its attributes overrides it.
-            var orderedPropertyDescriptors = propertyDescriptorCollections.OrderBy(p => p.DisplayName).ToArray();
+            var orderedPropertyDescriptors = propertyDescriptors.OrderBy(p => p.DisplayName).ToArray();
             return new PropertyDescriptorCollection(orderedPropertyDescriptors);
         }
 

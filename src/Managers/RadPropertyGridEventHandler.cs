@@ -140,7 +140,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         private static void radPropertyGrid1_SelectedObjectChanged(object sender, PropertyGridSelectedObjectChangedEventArgs e)
         {
-            var radPropertyGrid1 = (PropertyGridTableElement)sender;
+            var table = (PropertyGridTableElement)sender;
             if (e.SelectedObject.NotAssigned()) return;
             // Each new selected object gets its own script engine and session, with the object's
             // assembly referenced, so validation scripts can read that object's members directly.
@@ -148,11 +148,11 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             var session = Roslyn.Scripting.Session.Create(e.SelectedObject);
             engine.Execute("using System;", session);
             engine.Execute("using System.Collections.Generic;", session);
-            if (radPropertyGrid1.Tag.NotAssigned())
+            if (table.Tag.NotAssigned())
             {
-                radPropertyGrid1.Tag = new PropertyGridTag();
+                table.Tag = new PropertyGridTag();
             }
-            var tagData = (PropertyGridTag)radPropertyGrid1.Tag;
+            var tagData = (PropertyGridTag)table.Tag;
             tagData.SessionInstance = session;
             tagData.ScriptEngineInstance = engine;
             tagData.ValidationItems.Clear();
@@ -239,7 +239,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         private static void radPropertyGrid1_EditorRequired(object sender, PropertyGridEditorRequiredEventArgs e)
         {
-            var radPropertyGrid1 = (PropertyGridTableElement)sender;
+            var table = (PropertyGridTableElement)sender;
 
             var elm = (PropertyGridItem)e.Item;
 
@@ -267,7 +267,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                     var formType = Type.GetType(customAttr.CustomFormAssemblyQualifiedName, name => AppDomain.CurrentDomain.GetAssemblies().Where(z => z.FullName == name.FullName).FirstOrDefault(), null, true);
                     // The custom editor gets the whole selected object as JSON, not only this
                     // property.
-                    e.Editor = new GenericCustomSettingsEditor(formType, elm.PropertyType, NSerializer.JSONSimple.Serialize(radPropertyGrid1.SelectedObject));
+                    e.Editor = new GenericCustomSettingsEditor(formType, elm.PropertyType, NSerializer.JSONSimple.Serialize(table.SelectedObject));
                 }
 
             }
@@ -285,8 +285,8 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
         private static void radPropertyGrid1_PropertyValueChanged(object sender, PropertyGridItemValueChangedEventArgs e)
         {
-            var radPropertyGrid1 = (PropertyGridTableElement)sender;
-            var pi = (PropertyGridItem)radPropertyGrid1.SelectedGridItem;
+            var table = (PropertyGridTableElement)sender;
+            var pi = (PropertyGridItem)table.SelectedGridItem;
 
             if (pi.NotAssigned()) return;
 
@@ -308,18 +308,18 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             }
 
             // Out-of-range values are clamped first, so the scripted check sees the clamped value.
-            CheckMaxMinValue(radPropertyGrid1, pi);
+            CheckMaxMinValue(table, pi);
 
-            if (ValidatePropertGridItem(radPropertyGrid1, pi) != null)
+            if (ValidatePropertGridItem(table, pi) != null)
             {
                 // The handlers are detached while the old value is put back, so the restore does
                 // not start another round of checks.
-                radPropertyGrid1.PropertyValueChanged -= radPropertyGrid1_PropertyValueChanged;
-                radPropertyGrid1.PropertyValueChanging -= radPropertyGrid1_PropertyValueChanging;
-                var tag = (PropertyGridTag)radPropertyGrid1.Tag;
+                table.PropertyValueChanged -= radPropertyGrid1_PropertyValueChanged;
+                table.PropertyValueChanging -= radPropertyGrid1_PropertyValueChanging;
+                var tag = (PropertyGridTag)table.Tag;
                 pi.Value = tag.OldObject;
-                radPropertyGrid1.PropertyValueChanged += radPropertyGrid1_PropertyValueChanged;
-                radPropertyGrid1.PropertyValueChanging += radPropertyGrid1_PropertyValueChanging;
+                table.PropertyValueChanged += radPropertyGrid1_PropertyValueChanged;
+                table.PropertyValueChanging += radPropertyGrid1_PropertyValueChanging;
             }
 
         }
@@ -355,7 +355,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
             maxValue = null;
             var maxValueAttr = elm.Attributes.OfType<MaxValueAttribute>().FirstOrDefault();
             var minValueAttr = elm.Attributes.OfType<MinValueAttribute>().FirstOrDefault();
-            var sustAttribute = elm.Attributes.OfType<NSettingAttribute>().FirstOrDefault();
+            var settingAttribute = elm.Attributes.OfType<NSettingAttribute>().FirstOrDefault();
             if (maxValueAttr.Assigned())
             {
                 maxValue = (decimal)maxValueAttr.Value;
@@ -367,44 +367,44 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
 
             // Limits from the setting attribute override the separate min and max attributes. They
             // count only when they differ and the maximum is not zero, so 0 and 0 means no limit.
-            if (sustAttribute.Assigned() && sustAttribute.MinValue != sustAttribute.MaxValue && sustAttribute.MaxValue != 0)
+            if (settingAttribute.Assigned() && settingAttribute.MinValue != settingAttribute.MaxValue && settingAttribute.MaxValue != 0)
             {
-                maxValue = (decimal)sustAttribute.MaxValue;
-                minValue = (decimal)sustAttribute.MinValue;
+                maxValue = (decimal)settingAttribute.MaxValue;
+                minValue = (decimal)settingAttribute.MinValue;
             }
         }
 
-        private static void CheckMaxMinValue(PropertyGridTableElement radPropertyGrid1, PropertyGridItem currentValue)
+        private static void CheckMaxMinValue(PropertyGridTableElement table, PropertyGridItem item)
         {
             decimal? minValue; decimal? maxValue;
-            SetMaxAndMinValues(currentValue, out minValue, out maxValue);
+            SetMaxAndMinValues(item, out minValue, out maxValue);
 
             object exceededValue = null;
-            if (currentValue.Value.NotAssigned()) return;
+            if (item.Value.NotAssigned()) return;
 
             // If the value falls outside a limit it is set to that limit. When both checks fire,
             // the maximum wins because it is checked last.
-            if (minValue.Assigned() && (decimal)System.Convert.ChangeType(currentValue.Value, typeof(decimal)) < minValue) exceededValue = minValue.Value;
-            if (maxValue.Assigned() && (decimal)System.Convert.ChangeType(currentValue.Value, typeof(decimal)) > maxValue) exceededValue = maxValue.Value;
+            if (minValue.Assigned() && (decimal)System.Convert.ChangeType(item.Value, typeof(decimal)) < minValue) exceededValue = minValue.Value;
+            if (maxValue.Assigned() && (decimal)System.Convert.ChangeType(item.Value, typeof(decimal)) > maxValue) exceededValue = maxValue.Value;
 
             if (exceededValue.Assigned())
             {
                 // The handlers are detached while the clamped value is written, so the write does
                 // not run the checks again.
-                radPropertyGrid1.PropertyValueChanged -= radPropertyGrid1_PropertyValueChanged;
-                radPropertyGrid1.PropertyValueChanging -= radPropertyGrid1_PropertyValueChanging;
-                currentValue.Value = exceededValue;
-                radPropertyGrid1.PropertyValueChanged += radPropertyGrid1_PropertyValueChanged;
-                radPropertyGrid1.PropertyValueChanging += radPropertyGrid1_PropertyValueChanging;
+                table.PropertyValueChanged -= radPropertyGrid1_PropertyValueChanged;
+                table.PropertyValueChanging -= radPropertyGrid1_PropertyValueChanging;
+                item.Value = exceededValue;
+                table.PropertyValueChanged += radPropertyGrid1_PropertyValueChanged;
+                table.PropertyValueChanging += radPropertyGrid1_PropertyValueChanging;
             }
         }
 
-        private static string ValidatePropertGridItem(PropertyGridTableElement radPropertyGrid1, PropertyGridItem pi)
+        private static string ValidatePropertGridItem(PropertyGridTableElement table, PropertyGridItem pi)
         {
             string retVal = null;
             var validationAttribute = pi.Attributes.OfType<DynamicValidationAttribute>().FirstOrDefault();
-            ScriptEngine scriptEngineInstance = ((PropertyGridTag)radPropertyGrid1.Tag).ScriptEngineInstance;
-            Roslyn.Scripting.Session sessionInstance = ((PropertyGridTag)radPropertyGrid1.Tag).SessionInstance;
+            ScriptEngine scriptEngineInstance = ((PropertyGridTag)table.Tag).ScriptEngineInstance;
+            Roslyn.Scripting.Session sessionInstance = ((PropertyGridTag)table.Tag).SessionInstance;
 
             if (validationAttribute != null)
             {

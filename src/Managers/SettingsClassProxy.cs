@@ -184,9 +184,9 @@ namespace ZENMETRA.Services.Settings.ControlPanel.Managers
                 // Our Assembly is *.Customs
                 Type t = mainDLL.GetType(string.Format(Constants.StringConstants.ZeroDotOne, Constants.StringConstants.SettingsLibraryAssemblyName, Constants.StringConstants.SettingHelper));
 
-                string methodName = t.InvokeMember(Constants.StringConstants.GetSettingsClassName, BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, null, t, null).ToString();
+                string className = t.InvokeMember(Constants.StringConstants.GetSettingsClassName, BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, null, t, null).ToString();
 
-                retVal = ZENMETRA.Services.Settings.Contracts.Proxies.SettingsProxyHelper.DeserializeSettings(dto.Setting, mainDLL.GetType(methodName), StringConstants.PublicKey);
+                retVal = ZENMETRA.Services.Settings.Contracts.Proxies.SettingsProxyHelper.DeserializeSettings(dto.Setting, mainDLL.GetType(className), StringConstants.PublicKey);
             }
             catch (Exception exc)
             {

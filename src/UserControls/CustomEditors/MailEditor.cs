@@ -14,7 +14,7 @@ namespace ZENMETRA.Services.Settings.ControlPanel.UserControls.CustomEditors
     /// </summary>
     public class MailEditor : BaseInputEditor
     {
-        Type tp;
+        Type valueType;
 
         public override object Value 
         {
@@ -23,13 +23,13 @@ namespace ZENMETRA.Services.Settings.ControlPanel.UserControls.CustomEditors
                 var serializedValue = NSerializer.JSONSimple.Serialize<MailSettings>(((MailElement)EditorElement).Settings);
                 // Converts back through JSON into the type remembered by the setter, so the grid
                 // receives its original type again.
-                return JsonConvert.DeserializeObject(serializedValue, tp);
+                return JsonConvert.DeserializeObject(serializedValue, valueType);
             }
             set 
             { 
                 // The incoming type is remembered for the getter. A null value falls back to
                 // MailSettings and a new, empty settings object.
-                tp = value.NotAssigned() ? typeof(MailSettings) : value.GetType();
+                valueType = value.NotAssigned() ? typeof(MailSettings) : value.GetType();
                 var settings = NSerializer.JSONSimple.Deserialize<MailSettings>(NSerializer.JSONSimple.Serialize(value));
                 ((MailElement)EditorElement).Settings = value.NotAssigned() ? new MailSettings() : settings; 
             }
